@@ -60,7 +60,7 @@ namespace Minoza.DSS.PatchInstaller
             var err = CheckPrerequisite();
             if (err != Common.PatchError.Success)
             {
-                LogHelper.outErrorLog("CheckTargetAppRunningCondition does not return Success.");
+                LogHelper.outErrorLog("CheckPrerequisite does not return Success.");
                 PatchGUI.ShowErrorMessage(err);
                 return;
             }
@@ -304,7 +304,7 @@ namespace Minoza.DSS.PatchInstaller
                         appName = app2.GetApplicationName();
                     }
 
-                    PatchGUI.ShowMessage(MessageID.MSG_ERROR_TARGET_IS_RUNNING, MessageBoxButtons.OK, MessageBoxIcon.Error, DialogResult.OK, appName);
+                    PatchGUI.ShowMessage(MessageID.MSG_TARGET_IS_RUNNING, MessageBoxButtons.OK, MessageBoxIcon.Error, DialogResult.OK, appName);
 
                     return Common.PatchError.Target_App_Running;
                 }

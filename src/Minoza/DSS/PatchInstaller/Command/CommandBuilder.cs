@@ -1,7 +1,10 @@
 using System;
+using System.IO;
+using System.Windows.Forms;
 using System.Xml;
 
 using Minoza.DSS.PatchInstaller.Common;
+using Minoza.DSS.PatchInstaller.Data;
 using Minoza.DSS.PatchInstaller.Parser;
 using Minoza.DSS.PatchInstaller.Utility;
 
@@ -26,6 +29,23 @@ namespace Minoza.DSS.PatchInstaller.Command
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// The files that a Patch node names: its "file" in the patch folder, the same file in its
+        /// "target" folder, and the backup of that target. False when the node lacks either.
+        /// </summary>
+        internal static bool GetPatchFiles(XmlNode node, out string source, out string target, out string backup)
+        {
+            var dic = XmlUtil.GetAttributeDictionary(node);
+            string file = dic.GetParsedValue("file", string.Empty);
+            string targetDef = dic.GetParsedValue("target", string.Empty);
+
+            source = Path.Combine(Application.StartupPath, file);
+            target = new PatchFileInfo(Path.Combine(targetDef, file)).FullPath;
+            backup = new PatchFileInfo(Path.Combine("[PATCH_INSTALLED_XML_ROOT]", "OriginalFile", file)).FullPath;
+
+            return file.Length > 0 && targetDef.Length > 0;
         }
 
         private static ICommand BuildCommand(PatchCommand command, ExecMode mode, XmlNode node)

@@ -35,7 +35,6 @@ namespace Minoza.DSS.PatchInstaller.Command.Task
 
             if (CheckCondition())
             {
-                Process p = null;
                 try
                 {
                     if (_target.Exists())
@@ -44,45 +43,54 @@ namespace Minoza.DSS.PatchInstaller.Command.Task
                         // paths with spaces intact.
                         string param = string.Format("/u /s \"{0}\"", _target.FullPath);
 
-                        p = new Process();
-                        p.StartInfo.FileName = regSvr32AppPath;
-                        p.StartInfo.Arguments = param;
-                        p.Start();
-                        p.WaitForExit();
-
-                        // Stays -1 and counts as failure unless an exit code is actually read.
-                        int ret = -1;
-                        if (p.HasExited)
-                        {
-                            ret = p.ExitCode;
-                        }
-
-                        if (ret == 0)
-                        {
-                            result = true;
-                            _done = true;
-                        }
-                        else
-                        {
-                            result = false;
-                        }
+                        result = RunRegSvr32(param);
+                        _done = result;
                     }
                 }
                 catch (System.Exception)
                 {
                     result = false;
                 }
-                finally
-                {
-                    if (p != null)
-                    {
-                        p.Close();
-                        p.Dispose();
-                    }
-                }
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Runs regsvr32 with param; true only when it exits with 0.
+        /// </summary>
+        internal static bool RunRegSvr32(string param)
+        {
+            Process p = null;
+            try
+            {
+                p = new Process();
+                p.StartInfo.FileName = regSvr32AppPath;
+                p.StartInfo.Arguments = param;
+                p.Start();
+                p.WaitForExit();
+
+                // Stays -1 and counts as failure unless an exit code is actually read.
+                int ret = -1;
+                if (p.HasExited)
+                {
+                    ret = p.ExitCode;
+                }
+
+                return ret == 0;
+            }
+            catch (System.Exception)
+            {
+                return false;
+            }
+            finally
+            {
+                if (p != null)
+                {
+                    p.Close();
+                    p.Dispose();
+                }
+            }
         }
 
         private bool CheckCondition()
