@@ -12,14 +12,6 @@ namespace Minoza.DSS.PatchInstaller.Tests
 {
     public class AppTests
     {
-        const string AddNew = "<Patch command=\"Add\" file=\"New.dll\" target=\"[INSTALL_PATH]\"/>";
-
-        private static void WriteAddPatch(string app, string guid = PatchFolder.PatchGuid)
-        {
-            PatchFolder.WritePatch(app, 1, guid, AddNew);
-            PatchFolder.AddFile("New.dll");
-        }
-
         private static void AssertInOrder(string log, params string[] parts)
         {
             int at = 0;
@@ -40,7 +32,7 @@ namespace Minoza.DSS.PatchInstaller.Tests
         {
             using (var patch = new PatchFolder())
             {
-                WriteAddPatch(app);
+                PatchFolder.WriteAddPatch(app);
                 string dir = PatchFolder.Install(product, "6.1.0.0");
 
                 patch.Run("/s", "/l");
@@ -55,7 +47,7 @@ namespace Minoza.DSS.PatchInstaller.Tests
         {
             using (var patch = new PatchFolder())
             {
-                WriteAddPatch("EXP");
+                PatchFolder.WriteAddPatch("EXP");
                 PatchFolder.Install("EXP", "6.1.0.0");
                 PatchFolder.Install("DM", "6.1.0.0");
 
@@ -71,7 +63,7 @@ namespace Minoza.DSS.PatchInstaller.Tests
             using (var patch = new PatchFolder())
             {
                 string dm = PatchFolder.Install("DM", "6.1.0.0");
-                WriteAddPatch("ODMS_DM");
+                PatchFolder.WriteAddPatch("ODMS_DM");
                 Process.Start(Path.Combine(dm, "ODMSDM.exe"));
 
                 patch.Run("/s", "/l");
@@ -96,7 +88,7 @@ namespace Minoza.DSS.PatchInstaller.Tests
                 PatchFolder.Install("DM", "6.1.0.0");
                 Process.Start(Path.Combine(PatchFolder.Install("EXP", "6.1.0.0"), "ODMSExp.exe"));
 
-                WriteAddPatch("ODMS_DM");
+                PatchFolder.WriteAddPatch("ODMS_DM");
                 patch.Run("/s", "/l");
                 AssertInOrder(patch.Log, "AutoExit AppExpress", "command.Execute succeeded.", "AutoStartup AppExpress", "MSG_INSTALLED_SUCCESSFULLY");
 
@@ -113,7 +105,7 @@ namespace Minoza.DSS.PatchInstaller.Tests
             {
                 PatchFolder.Install("DM", "6.1.0.0");
                 PatchFolder.Install("TM", "6.1.0.0");
-                WriteAddPatch("ODMS_DM");
+                PatchFolder.WriteAddPatch("ODMS_DM");
 
                 patch.Run("/s", "/d");
                 PatchFolder.Stop(Assert.Single(Process.GetProcessesByName("ODMSDM")));
@@ -137,7 +129,7 @@ namespace Minoza.DSS.PatchInstaller.Tests
             {
                 PatchFolder.Install("DM", "6.1.0.0");
                 PatchFolder.Install("PATCH", "6.1.0.0", "3");
-                WriteAddPatch("ODMS_DM");
+                PatchFolder.WriteAddPatch("ODMS_DM");
 
                 patch.Run("/s", "/l", "/p", "3");
                 Assert.Contains("/u not found.", patch.Log);

@@ -66,6 +66,15 @@ namespace Minoza.DSS.PatchInstaller.Tests
         }
 
         /// <summary>
+        /// A patch that adds New.dll to the install folder.
+        /// </summary>
+        internal static void WriteAddPatch(string app, int revision = 1, string guid = PatchGuid)
+        {
+            WritePatch(app, revision, guid, "<Patch command=\"Add\" file=\"New.dll\" target=\"[INSTALL_PATH]\"/>");
+            AddFile("New.dll");
+        }
+
+        /// <summary>
         /// A file of the patch, reading "patched (name)".
         /// </summary>
         internal static void AddFile(string name)

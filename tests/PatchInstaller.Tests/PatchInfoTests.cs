@@ -10,21 +10,13 @@ namespace Minoza.DSS.PatchInstaller.Tests
 {
     public class PatchInfoTests
     {
-        const string AddNew = "<Patch command=\"Add\" file=\"New.dll\" target=\"[INSTALL_PATH]\"/>";
-
-        private static void WriteAddPatch(int revision, string guid = PatchFolder.PatchGuid)
-        {
-            PatchFolder.WritePatch("ODMS_DM", revision, guid, AddNew);
-            PatchFolder.AddFile("New.dll");
-        }
-
         [Fact]
         public void NotAdministratorIsRefused()
         {
             using (var patch = new PatchFolder())
             {
                 string dm = PatchFolder.Install("DM", "6.1.0.0");
-                WriteAddPatch(1);
+                PatchFolder.WriteAddPatch("ODMS_DM", 1);
                 patch.LogPath = Path.Combine(PatchFolder.Root, "PatchInstaller.log");
                 Process.Start("chmod", "777 " + PatchFolder.Root).WaitForExit();
 
@@ -41,7 +33,7 @@ namespace Minoza.DSS.PatchInstaller.Tests
         {
             using (var patch = new PatchFolder())
             {
-                WriteAddPatch(1);
+                PatchFolder.WriteAddPatch("ODMS_DM", 1);
                 patch.Run("/s", "/l");
                 Assert.Contains("MSG_TARGET_NOT_INSTALLED", patch.Log);
 
@@ -59,19 +51,19 @@ namespace Minoza.DSS.PatchInstaller.Tests
             {
                 string newFile = Path.Combine(PatchFolder.Install("DM", "6.1.0.0"), "New.dll");
 
-                WriteAddPatch(2);
+                PatchFolder.WriteAddPatch("ODMS_DM", 2);
                 patch.Run("/s", "/l");
                 Assert.Contains("MSG_INSTALLED_SUCCESSFULLY", patch.Log);
 
-                WriteAddPatch(1);
+                PatchFolder.WriteAddPatch("ODMS_DM", 1);
                 patch.Run("/s", "/l");
                 Assert.Contains("MSG_NEWER_PATCH_ALREADY_INSTALLED", patch.Log);
 
-                WriteAddPatch(1, Guid.NewGuid().ToString());
+                PatchFolder.WriteAddPatch("ODMS_DM", 1, Guid.NewGuid().ToString());
                 patch.Run("/s", "/l");
                 Assert.Contains("MSG_INSTALLED_SUCCESSFULLY", patch.Log);
 
-                WriteAddPatch(3);
+                PatchFolder.WriteAddPatch("ODMS_DM", 3);
                 patch.Run("/s", "/l");
                 Assert.Contains("MSG_INSTALLED_SUCCESSFULLY", patch.Log);
                 Assert.Contains("<Revision>3</Revision>", File.ReadAllText(Path.Combine(PatchFolder.Record, "PatchInfo.xml")));
@@ -91,7 +83,7 @@ namespace Minoza.DSS.PatchInstaller.Tests
             using (var patch = new PatchFolder())
             {
                 string newFile = Path.Combine(PatchFolder.Install("DM", "6.1.0.0"), "New.dll");
-                WriteAddPatch(1);
+                PatchFolder.WriteAddPatch("ODMS_DM", 1);
                 patch.Run("/s");
 
                 var run = patch.Start(true, "/l");
@@ -112,7 +104,7 @@ namespace Minoza.DSS.PatchInstaller.Tests
             using (var patch = new PatchFolder())
             {
                 PatchFolder.Install("DM", "6.1.0.0");
-                WriteAddPatch(1);
+                PatchFolder.WriteAddPatch("ODMS_DM", 1);
 
                 patch.Run("/s", "/l", "/u");
                 Assert.Contains("MSG_THIS_PATCH_NOT_INSTALLED", patch.Log);

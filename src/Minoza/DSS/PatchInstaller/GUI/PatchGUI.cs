@@ -24,11 +24,15 @@ namespace Minoza.DSS.PatchInstaller.GUI
         internal static string DialogTitle { get; set; }
 
         /// <summary>
-        /// The text of the message, formatted with args.
+        /// The text of the message, formatted with args when there are any.
         /// </summary>
         internal static DialogResult ShowMessage(MessageID id, MessageBoxButtons buttons, MessageBoxIcon icon, DialogResult defaultResult, params object[] args)
         {
-            string text = string.Format(messages.GetString(id.ToString()), args);
+            string text = messages.GetString(id.ToString());
+            if (args.Length > 0)
+            {
+                text = string.Format(text, args);
+            }
             return Show(id + ": " + text, text, buttons, icon, defaultResult);
         }
 
