@@ -17,8 +17,9 @@ namespace Minoza.DSS.PatchInstaller.Parser
         }
 
         /// <summary>
-        /// Builds an ExecutableList from every Patch element in document order, skipping commands
-        /// that do not build. The patch XML handling step is always appended last.
+        /// Builds an ExecutableList from every Patch element in document order, skipping nodes that
+        /// build no command. The patch XML handling step is always appended last. Null when
+        /// building a command throws, so that no partial list runs.
         /// </summary>
         internal ICommand Parse(ExecMode mode)
         {
@@ -40,7 +41,11 @@ namespace Minoza.DSS.PatchInstaller.Parser
                 commands.Add(CommandHandlePatchXML.Build(mode));
                 
             }
-            catch { }
+            catch (System.Exception ex)
+            {
+                LogHelper.outErrorLog(ex, "PatchCommandListParser caught an exception!");
+                return null;
+            }
 
             return commands;
         }
